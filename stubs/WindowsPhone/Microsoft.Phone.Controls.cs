@@ -41,7 +41,7 @@ namespace Microsoft.Phone.Controls
         public bool Navigate(Uri source)
         {
             Assembly assembly = Application.Current.GetType().Assembly;
-            XDocument xaml = Application.Xaml(assembly, source.OriginalString.TrimStart('/'));
+            XDocument xaml = Application.Resource(assembly, source.OriginalString.TrimStart('/'));
             if (xaml == null)
             {
                 NavigationFailed?.Invoke(this, new NavigationFailedEventArgs());

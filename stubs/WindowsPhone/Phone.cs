@@ -31,7 +31,7 @@ namespace WindowsPhone
             this.app = app;
             frame = PhoneApplicationFrame.Last;
             PhoneApplicationService.Current.OnLaunching();
-            var task = Application.Xaml(app.GetType().Assembly, "WMAppManifest.xml").Descendants().First(e => e.Name.LocalName == "DefaultTask");
+            var task = Application.Resource(app.GetType().Assembly, "WMAppManifest.xml").Descendants().First(e => e.Name.LocalName == "DefaultTask");
             frame.Navigate(new Uri("/" + task.Attribute("NavigationPage").Value, UriKind.Relative));
             Print();
         }

@@ -36,14 +36,14 @@ namespace System.Windows
         public static void LoadComponent(object component, Uri resourceLocator)
         {
             string path = resourceLocator.OriginalString;
-            XDocument xaml = Xaml(component.GetType().Assembly, path.Substring(path.IndexOf(";component/") + ";component/".Length));
+            XDocument xaml = Resource(component.GetType().Assembly, path.Substring(path.IndexOf(";component/") + ";component/".Length));
             Build(component, xaml.Root, component);
         }
 
         /// <summary>
         /// 取得內嵌的 xaml 或 manifest，找不到時傳回 null
         /// </summary>
-        internal static XDocument Xaml(Assembly assembly, string name)
+        internal static XDocument Resource(Assembly assembly, string name)
         {
             var stream = assembly.GetManifestResourceStream(name);
             return stream == null ? null : XDocument.Load(stream);
