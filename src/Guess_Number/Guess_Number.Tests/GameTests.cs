@@ -75,6 +75,18 @@ namespace Guess_Number.Tests
             phone.Do("tap 重玩");
         }
 
+        /// <summary>
+        /// 遊戲結束：顯示訊息、Guess 停用、時鐘停止
+        /// </summary>
+        void AssertGameOver(string message)
+        {
+            Assert.Contains(message, screen.ToString());
+            Assert.False(GuessEnabled);
+            string time = Text("txt_guessTime");
+            phone.Wait(TimeSpan.FromMilliseconds(300));
+            Assert.Equal(time, Text("txt_guessTime"));
+        }
+
         [Fact]
         public void StartOpensMainPageWithTheSavedSettings()
         {
@@ -133,11 +145,7 @@ namespace Guess_Number.Tests
 
             Guess("1234");
             Assert.Equal(new[] { "1234->4A0B", "5612->0A2B" }, Log);
-            Assert.Contains("遊戲結束，恭喜你贏了", screen.ToString());
-            Assert.False(GuessEnabled);
-            string time = Text("txt_guessTime");
-            phone.Wait(TimeSpan.FromMilliseconds(300));
-            Assert.Equal(time, Text("txt_guessTime"));
+            AssertGameOver("遊戲結束，恭喜你贏了");
         }
 
         [Fact]
@@ -159,11 +167,7 @@ namespace Guess_Number.Tests
             for (int i = 0; i < 10; i++)
                 Guess("5678");
             phone.Wait(TimeSpan.FromMilliseconds(250));
-            Assert.Contains("遊戲結束，很遺憾你輸了", screen.ToString());
-            Assert.False(GuessEnabled);
-            string time = Text("txt_guessTime");
-            phone.Wait(TimeSpan.FromMilliseconds(300));
-            Assert.Equal(time, Text("txt_guessTime"));
+            AssertGameOver("遊戲結束，很遺憾你輸了");
         }
 
         [Fact]
@@ -172,8 +176,7 @@ namespace Guess_Number.Tests
             Replay("4", "N", "N", "3");
             Guess("5678");
             phone.Wait(TimeSpan.FromMilliseconds(700));
-            Assert.Contains("遊戲結束，很遺憾你輸了", screen.ToString());
-            Assert.False(GuessEnabled);
+            AssertGameOver("遊戲結束，很遺憾你輸了");
             Assert.Equal("0:0:3", Text("txt_guessTime"));
         }
 
