@@ -23,6 +23,11 @@ namespace Microsoft.Phone.Shell
             Launching?.Invoke(this, new LaunchingEventArgs());
         }
 
+        internal void OnActivated()
+        {
+            Activated?.Invoke(this, new ActivatedEventArgs());
+        }
+
         internal void OnClosing()
         {
             Closing?.Invoke(this, new ClosingEventArgs());

@@ -23,14 +23,18 @@ namespace WindowsPhone
 
         /// <summary>
         /// 點下 App 的磚：Launching，然後開啟 WMAppManifest.xml 的 DefaultTask 頁面
+        /// activated 時是墓碑化後回到 App：新的行程只有 Activated
         /// </summary>
-        public Phone(Application app, TextWriter screen)
+        public Phone(Application app, TextWriter screen, bool activated = false)
         {
             Screen = screen;
             DispatcherTimer.Running.Clear();
             this.app = app;
             frame = PhoneApplicationFrame.Last;
-            PhoneApplicationService.Current.OnLaunching();
+            if (activated)
+                PhoneApplicationService.Current.OnActivated();
+            else
+                PhoneApplicationService.Current.OnLaunching();
             var task = Application.Resource(app.GetType().Assembly, "WMAppManifest.xml").Descendants().First(e => e.Name.LocalName == "DefaultTask");
             frame.Navigate(new Uri("/" + task.Attribute("NavigationPage").Value, UriKind.Relative));
             Print();

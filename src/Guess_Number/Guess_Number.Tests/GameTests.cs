@@ -96,6 +96,11 @@ namespace Guess_Number.Tests
             Assert.Equal("尚未開始", Text("txt_guessTime"));
             Assert.Equal("尚未嘗試", Text("txt_guessCount"));
             Assert.Equal("請輸入", Text("txt_inputNumber"));
+
+            //墓碑化後回到 App：新的行程只跑 Activated，不跑 Launching
+            App.GameSetting = null;
+            phone = new Phone(new App(), screen, activated: true);
+            Assert.Equal("共4位數字", Text("txt_NumberLength"));
         }
 
         [Fact]
@@ -125,6 +130,11 @@ namespace Guess_Number.Tests
             phone.Do("type 1121");
             Assert.Equal("1121", Text("txt_inputNumber"));
             Assert.DoesNotContain("一個數字只能輸入一次歐!", screen.ToString());
+
+            //已在對的位置上的數字不再算 B，每個猜的數字也只算一次
+            Secret = "1123";
+            Guess("3111");
+            Assert.Equal("3111->1A2B", Log[0]);
         }
 
         [Fact]
@@ -233,6 +243,10 @@ namespace Guess_Number.Tests
             phone.Do("tap 儲存");
             Assert.Contains("設定儲存成功!", screen.ToString());
             phone.Do("back");
+            //重玩之前，這一局仍照它的長度
+            Secret = "1234";
+            Guess("1234");
+            Assert.Equal("1234->4A0B", Log[0]);
             phone.Do("tap 重玩");
             Assert.Equal("共8位數字", Text("txt_NumberLength"));
 

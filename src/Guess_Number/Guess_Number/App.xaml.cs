@@ -60,6 +60,7 @@ namespace Guess_Number
         // This code will not execute when the application is first launched
         private void Application_Activated(object sender, ActivatedEventArgs e)
         {
+            GameSetting = Setting.ReadFromLocal();
         }
 
         // Code to execute when the application is deactivated (sent to background)

@@ -148,11 +148,13 @@ namespace Guess_Number
             string result = string.Empty;
             int A = 0;
             int B = 0;
+            //已經算進 B 的輸入位置
+            bool[] counted = new bool[input.Length];
             /*
              * 會有一種特殊情況:2A2B，也就是說這個數字相同，但都錯位
              * 例如正解答案為1234，而玩家輸入4231
              */
-            for (int i = 0; i < App.GameSetting.NumberLength; i++)
+            for (int i = 0; i < RandomNumber.Length; i++)
             {
                 if(RandomNumber[i] == input[i])
                 {
@@ -162,17 +164,20 @@ namespace Guess_Number
                 {
                     //B的計數，為一個簡單的分離式迴圈
                     //找出在正解答案中但不再相同位置上的字元
+                    //已經對在位置上或已經算過的輸入字元不再算
                     for (int j = 0; j < input.Length; j++)
                     {
-                        if(j != i && RandomNumber[i] == input[j])
+                        if(j != i && !counted[j] && RandomNumber[j] != input[j] && RandomNumber[i] == input[j])
                         {
                             B++;
+                            counted[j] = true;
+                            break;
                         }
                     }
                 }
             }
             //如果全部都對了，就算做是贏
-            if (A == App.GameSetting.NumberLength)
+            if (A == RandomNumber.Length)
             {
                 IsWin = true;
                 IsGameOver = true;
@@ -291,7 +296,7 @@ namespace Guess_Number
         private void btn_guess_Click(object sender, RoutedEventArgs e)
         {
             //輸入不符長度
-            if (txt_inputNumber.Text.Length != App.GameSetting.NumberLength || txt_inputNumber.Text == "請輸入")
+            if (txt_inputNumber.Text.Length != RandomNumber.Length || txt_inputNumber.Text == "請輸入")
             {
                 MessageBox.Show("輸入的長度不對!請重新確認");
                 return;
@@ -378,9 +383,9 @@ namespace Guess_Number
         private void txt_inputNumber_TextChanged(object sender, TextChangedEventArgs e)
         {
             //超過長度了
-            if (txt_inputNumber.Text.Length > App.GameSetting.NumberLength)
+            if (txt_inputNumber.Text.Length > RandomNumber?.Length)
             {
-                MessageBox.Show("輸入超過長度，目前僅能輸入" + App.GameSetting.NumberLength + "位數字");
+                MessageBox.Show("輸入超過長度，目前僅能輸入" + RandomNumber.Length + "位數字");
                 txt_inputNumber.Text = pre_input;
             }
             switch (App.GameSetting.playMode)
