@@ -89,10 +89,10 @@ namespace Guess_Number
 
         private void ApplicationBarIconButton_Click(object sender, EventArgs e)
         {
-            string NumberLength = ((FrameworkElement)(ListPickerItem)lb_NumberLength.SelectedItem).DataContext.ToString();
-            string gameMode = ((FrameworkElement)(ListPickerItem)lb_GameMode.SelectedItem).DataContext.ToString();
-            string guessCount = ((FrameworkElement)(ListPickerItem)lb_guessCount.SelectedItem).DataContext.ToString();
-            string GameTime = ((FrameworkElement)(ListPickerItem)lb_GameTime.SelectedItem).DataContext.ToString();
+            string NumberLength = ((ListPickerItem)lb_NumberLength.SelectedItem).DataContext.ToString();
+            string gameMode = ((ListPickerItem)lb_GameMode.SelectedItem).DataContext.ToString();
+            string guessCount = ((ListPickerItem)lb_guessCount.SelectedItem).DataContext.ToString();
+            string GameTime = ((ListPickerItem)lb_GameTime.SelectedItem).DataContext.ToString();
             App.GameSetting.SaveSetting(NumberLength, gameMode, guessCount, GameTime);
             MessageBox.Show("設定儲存成功!");
         }
