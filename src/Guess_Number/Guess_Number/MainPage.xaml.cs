@@ -61,8 +61,7 @@ namespace Guess_Number
         private void AppIniSetting()
         {
             //亂數的種子使用系統時間，包含毫秒
-            string seed = string.Empty;
-            seed = DateTime.Now.Millisecond.ToString() + DateTime.Now.Second.ToString() + DateTime.Now.Minute.ToString() + DateTime.Now.Hour.ToString();
+            string seed = DateTime.Now.Millisecond.ToString() + DateTime.Now.Second.ToString() + DateTime.Now.Minute.ToString() + DateTime.Now.Hour.ToString();
             r = new Random(Convert.ToInt32(seed));
 
             //遊戲相關設定
@@ -123,8 +122,7 @@ namespace Guess_Number
                         count[i][0] = Convert.ToString(i);
                         count[i][1] = r.Next(1000);
                     }
-                    var lamb = count.OrderBy(t => t[1]);
-                    count = lamb.ToArray();
+                    count = count.OrderBy(t => t[1]).ToArray();
 
                     for (int i = 0; i < App.GameSetting.NumberLength; i++)
                     {
