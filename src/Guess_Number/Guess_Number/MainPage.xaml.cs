@@ -45,7 +45,7 @@ namespace Guess_Number
         /// </summary>
         Random r;
 
-        DispatcherTimer nowGameTime;
+        DispatcherTimer gameTimer;
 
         public MainPage()
         {
@@ -73,9 +73,9 @@ namespace Guess_Number
         /// </summary>
         private void GameIniSetting()
         {
-            if (nowGameTime != null)
+            if (gameTimer != null)
             {
-                nowGameTime.Stop();
+                gameTimer.Stop();
             }
             IsGameOver = false;
             IsWin = false;
@@ -114,19 +114,19 @@ namespace Guess_Number
                     break;
                 case GameMode.onlyonce:
                     //利用長度10的陣列來模擬牌堆，利用隨機亂數來模擬洗牌
-                    object[][] count = new object[10][];
+                    object[][] deck = new object[10][];
 
                     for (int i = 0; i < 10; i++)
                     {
-                        count[i] = new object[2];
-                        count[i][0] = Convert.ToString(i);
-                        count[i][1] = r.Next(1000);
+                        deck[i] = new object[2];
+                        deck[i][0] = Convert.ToString(i);
+                        deck[i][1] = r.Next(1000);
                     }
-                    count = count.OrderBy(t => t[1]).ToArray();
+                    deck = deck.OrderBy(t => t[1]).ToArray();
 
                     for (int i = 0; i < App.GameSetting.NumberLength; i++)
                     {
-                        RandomNumber += count[i][0].ToString();
+                        RandomNumber += deck[i][0].ToString();
                     }
                     break;
             }
@@ -179,7 +179,7 @@ namespace Guess_Number
             {
                 IsWin = true;
                 IsGameOver = true;
-                isWin();
+                showResult();
                 btn_guess.IsEnabled = false;
             }
             result = A.ToString()+"A"+B.ToString()+"B";
@@ -204,7 +204,7 @@ namespace Guess_Number
             }
             if(result)
             {
-                isWin();
+                showResult();
                 btn_guess.IsEnabled = false;
             }
             return result;
@@ -213,7 +213,7 @@ namespace Guess_Number
         /// <summary>
         /// 判斷贏或輸
         /// </summary>
-        private void isWin()
+        private void showResult()
         {
             if (IsWin)
             {
@@ -233,10 +233,10 @@ namespace Guess_Number
         /// </summary>
         private void GameTimeStart()
         {
-            nowGameTime = new DispatcherTimer();
-            nowGameTime.Interval = new TimeSpan(0, 0, 0, 0, 100);
-            nowGameTime.Tick += new EventHandler(dt_Tick);
-            nowGameTime.Start();
+            gameTimer = new DispatcherTimer();
+            gameTimer.Interval = new TimeSpan(0, 0, 0, 0, 100);
+            gameTimer.Tick += new EventHandler(dt_Tick);
+            gameTimer.Start();
         }
         
         /// <summary>
@@ -278,7 +278,7 @@ namespace Guess_Number
         /// </summary>
         private void GameTimeStop()
         {
-            nowGameTime.Stop();
+            gameTimer.Stop();
         }
 
         #endregion
